@@ -1,0 +1,49 @@
+using UnityEngine;
+
+[AddComponentMenu("Camera-Control/Mouse Look")]
+public class MouseLook : MonoBehaviour
+{
+    public enum RotationAxes { MouseXAndY = 0, MouseX = 1, MouseY = 2 }
+
+    public RotationAxes axes = RotationAxes.MouseXAndY;
+    public float sensitivityX = 15f;
+    public float sensitivityY = 15f;
+    public float minimumX = -360f;
+    public float maximumX = 360f;
+    public float minimumY = -60f;
+    public float maximumY = 60f;
+    private float rotationY = 0f;
+
+    void Update()
+    {
+        if (axes == RotationAxes.MouseXAndY)
+        {
+            // Yaw is read back from the transform each frame, so it accumulates without being
+            // clamped; minimumX and maximumX are never applied.
+            float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
+            rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+            // Pitch is kept in its own field and clamped, for example to the range -60 to 60, so
+            // the camera cannot flip over the vertical.
+            rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
+            transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0);
+        }
+        else if (axes == RotationAxes.MouseX)
+        {
+            transform.Rotate(0, Input.GetAxis("Mouse X") * sensitivityX, 0);
+        }
+        else
+        {
+            rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+            rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
+            transform.localEulerAngles = new Vector3(-rotationY, transform.localEulerAngles.y, 0);
+        }
+    }
+
+    void Start ()
+    {
+       // Freezing rotation stops physics from turning the body while this script sets its angles
+       // directly.
+       if (GetComponent<Rigidbody>())
+           GetComponent<Rigidbody>().freezeRotation = true;
+    }
+}
