@@ -94,8 +94,8 @@ public class CreateGame : MonoBehaviour
 		RLFade = (itfade)GameObject.Find("BorderRL1Glow").GetComponent(typeof(itfade));
 		
 		// These spawn points are reused when the paddles are reset after every goal.
-		Instantiate(PlayerObj, new Vector3(1.20173f, -0.6114149f, 0.06867553f), Quaternion.identity);
-		Instantiate(AiObj, new Vector3(1.20173f, -0.6114149f, 4.753047f), Quaternion.identity);
+		PlayerObj = Instantiate(PlayerObj, new Vector3(1.20173f, -0.6114149f, 0.06867553f), Quaternion.identity) as GameObject;
+		AiObj = Instantiate(AiObj, new Vector3(1.20173f, -0.6114149f, 4.753047f), Quaternion.identity) as GameObject;
 	
 		StartTime();
 	}
