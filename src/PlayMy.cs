@@ -57,6 +57,7 @@ public class PlayMy : MonoBehaviour
     public void CallFullAd()
     {
         jo.Call("adInterstitialInit");
+        bFullAd = true;
     }
 
     public void CallFreeFullAd()
@@ -64,6 +65,7 @@ public class PlayMy : MonoBehaviour
         if (bFullAd)
         {
             jo.Call("adInterstitialFree");
+            bFullAd = false;
         }
     }
 
