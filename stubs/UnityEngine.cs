@@ -260,7 +260,12 @@ namespace UnityEngine
 			Degrees(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
 			Degrees(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
 
-		private static float Degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
+		// In [0, 360): an angle a hair below 0 would round to 360.
+		private static float Degrees(double radians)
+		{
+			float degrees = (float)((radians * 180 / Math.PI + 360) % 360);
+			return degrees < 360 ? degrees : 0;
+		}
 	}
 
 	public struct Rect
