@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ManData : MonoBehaviour
 {
-	private int music;
+	private int music = 1;
 	public int sound = 1;
 	
 	private int irealrate;
@@ -178,7 +178,7 @@ public class ManData : MonoBehaviour
 		{ 
 			GameObject go = transform.GetChild(n).gameObject;
 			AudioSource source = (AudioSource)go.GetComponent(typeof(AudioSource));
-			if (source.isPlaying && source.clip.name == audioname)
+			if ((source.isPlaying || source.loop) && source.clip.name == audioname)
 			{
 				source.Stop();
 				if (source.loop)

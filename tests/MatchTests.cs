@@ -228,6 +228,9 @@ public class MatchTests
 		Program.Run("data.PlaySource hitsd");
 		Program.Run("data.PausePlay hitsd");
 		Assert.False(Data.isPlaying("hitsd"));
+		// Type 2 is music.
+		Program.Run("data.PlaySource failsd false 2");
+		Assert.True(Data.isPlaying("failsd"));
 	}
 
 	[Fact]
