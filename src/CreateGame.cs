@@ -24,7 +24,7 @@ public class CreateGame : MonoBehaviour
 	/// Goals needed to win; a side reaching this count ends the match instead of restarting the
 	/// countdown.
 	/// </summary>
-	private int MaxName = 7;
+	private int MaxNum = 7;
 	
 	private Vector3 saveVelocity;
 	private Vector3 saveAngularVelocity;
@@ -170,8 +170,8 @@ public class CreateGame : MonoBehaviour
 		PlayerObj.transform.position = new Vector3(1.20173f, -0.6114149f, 0.06867553f);
 		AiObj.transform.position = new Vector3(1.20173f, -0.6114149f, 4.753047f);
 		Num1exs.SetSprite(Num1exs.atlas, Num1exs.atlas.GetIndexByName("nums1_"+AiNum));
-		// If this goal reaches MaxName the match ends, so the goal banner is skipped.
-		if (AiNum < MaxName)
+		// If this goal reaches MaxNum the match ends, so the goal banner is skipped.
+		if (AiNum < MaxNum)
 		{
 			GameState = 1;	
 			GoalObj.active = true;
@@ -221,7 +221,7 @@ public class CreateGame : MonoBehaviour
 		AiObj.transform.position = new Vector3(1.20173f, -0.6114149f, 4.753047f);
 		Num2exs.SetSprite(Num2exs.atlas, Num1exs.atlas.GetIndexByName("nums1_"+PlayNum));
 		
-		if (PlayNum < MaxName)
+		if (PlayNum < MaxNum)
 		{
 			GameState = 1;	
 			GoalObj.active = true;
