@@ -13,7 +13,7 @@ public class CreateGame : MonoBehaviour
 	private GameObject ParentObj;
 	
 	/// <summary>
-	/// Rule: -1 means the countdown is running, 0 means play, 1 means paused or a goal banner, and
+	/// -1 means the countdown is running, 0 means play, 1 means paused or a goal banner, and
 	/// 3 means game over. Update only advances the countdown while the value is below zero.
 	/// </summary>
 	public int GameState = -1;
